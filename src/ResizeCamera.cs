@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ResizeCamera : MonoBehaviour {
 	/// <summary>
-	/// These design values are never assigned here, so they start at zero.
+	/// These design values are taken in Awake from the camera's size in the scene and the design aspect.
 	/// </summary>
 	private float DesignOrthographicSize;
 	private float DesignAspect;
@@ -20,6 +20,10 @@ public class ResizeCamera : MonoBehaviour {
 
 	public void Awake()
 	{
+		DesignOrthographicSize = Camera.main.orthographicSize;
+		DesignAspect = DesignAspectWidth / DesignAspectHeight;
+		DesignWidth = DesignOrthographicSize * DesignAspect;
+		Resize();
 	}
 	
 	/// <summary>
