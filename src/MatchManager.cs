@@ -228,10 +228,13 @@ public class MatchManager : MonoBehaviour {
                 }
             }
             if (isAllBallStop) {
-                // Status goes back to WaitForFire before ProcessEndTurn so CheckGameOver, which
-                // skips GameOver and LevelCompleted, can still run.
-                ChangeGameStatus(GameStatus.WaitForFire);
-                ProcessEndTurn();
+                // The turn ends only while the shot is still in play: a pot's CheckGameOver may
+                // already have ended the game. Status goes back to WaitForFire before
+                // ProcessEndTurn so CheckGameOver can still run.
+                if (gameStatus == GameStatus.Fire) {
+                    ChangeGameStatus(GameStatus.WaitForFire);
+                    ProcessEndTurn();
+                }
                 break;
             }
         }
@@ -257,12 +260,6 @@ public class MatchManager : MonoBehaviour {
         if (gameStatus == GameStatus.Loading) {
             return;
         }
-        // Running out of turns is checked before the remaining balls, so the last shot ends in
-        // game over even if it pots every coloured ball.
-        if (userData.remainningTurn == 0) {
-            GameOver();
-            return;
-        }
         if (whiteBall.ballStatus != BallStatus.InTable) {
             GameOver();
             return;
@@ -270,6 +267,11 @@ public class MatchManager : MonoBehaviour {
         for (int i = 0; i < lstBall.Count; i++) {
             // Ball 0 is the cue ball and does not count toward clearing the table.
             if (lstBall[i].ballStatus == BallStatus.InTable && lstBall[i].ballInfo.ballNumber != 0) {
+                // Running out of turns loses only while coloured balls remain, so a last shot
+                // that pots every one of them wins.
+                if (userData.remainningTurn == 0) {
+                    GameOver();
+                }
                 return;
             }
         }

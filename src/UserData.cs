@@ -56,8 +56,9 @@ public class UserData {
             currentHeart = maxHeart;
         }
         PlayerPrefs.SetInt("__currentHeart__", currentHeart);
-        // The countdown restarts at now, so leftover minutes past the last full period are lost.
-        startTimeCountDownIncreaseHear = DateTime.Now;
+        // The countdown start moves on by the whole periods counted, so leftover minutes past the
+        // last full period still count toward the next life.
+        startTimeCountDownIncreaseHear = startTimeCountDownIncreaseHear.AddSeconds(iHeartWillAdd * waitTimeToIncreaseHeart);
         PlayerPrefs.SetString("__startTimeCountDownIncreaseHear__", DateTimeToSaveString(startTimeCountDownIncreaseHear));
     }
 
