@@ -50,12 +50,13 @@ public static class Program
 		string[] words = line.Trim().Split(' ', 2);
 		string rest = words.Length > 1 ? words[1] : "";
 		(GameObject panel, Action<string> act) command;
+		InputField field = Find<InputField>(rest.Split(' ')[0]);
 		if (words[0] == "click")
 			Click(rest);
 		else if (words[0] == "wait")
 			Wait(float.Parse(rest, CultureInfo.InvariantCulture));
-		else if (words[0] == "type" && Find<InputField>(rest.Split(' ')[0]) != null)
-			Find<InputField>(rest.Split(' ')[0]).text = rest.Contains(' ') ? rest.Split(' ', 2)[1] : "";
+		else if (words[0] == "type" && field != null)
+			field.text = rest.Contains(' ') ? rest.Split(' ', 2)[1] : "";
 		else if (Commands.TryGetValue(words[0], out command) && command.panel.activeInHierarchy)
 			Press(() => command.act(rest));
 		else
@@ -82,8 +83,8 @@ public static class Program
 	static void Click(string where)
 	{
 		string[] xy = where.Split(' ');
-		GameObject target = Find<Transform>(where) == null ? null : Find<Transform>(where).gameObject;
-		Vector3 p = target != null ? Camera.main.WorldToScreenPoint(target.transform.position) : new Vector3(float.Parse(xy[0]), float.Parse(xy[1]), 0);
+		Transform target = Find<Transform>(where);
+		Vector3 p = target != null ? Camera.main.WorldToScreenPoint(target.position) : new Vector3(float.Parse(xy[0]), float.Parse(xy[1]), 0);
 		Input.SetMouse(p, true);
 		Engine.Step();
 		Input.SetMouse(p, false);

@@ -42,6 +42,7 @@ public class MatchTests : GameTest
 		Program.Do("power+");
 		Assert.Contains("power 2.857143 cue -40", Program.Do("power+"));
 		Assert.Contains("power 1.4285715 cue -20", Program.Do("power-"));
+		Assert.Contains("power 20 cue -280", Program.Do("slider 20"));
 	}
 
 	[Fact]
