@@ -50,12 +50,12 @@ public static class Program
 		string[] words = line.Trim().Split(' ', 2);
 		string rest = words.Length > 1 ? words[1] : "";
 		(GameObject panel, Action<string> act) command;
-		InputField field = Find<InputField>(rest.Split(' ')[0]);
+		InputField field;
 		if (words[0] == "click")
 			Click(rest);
 		else if (words[0] == "wait")
 			Wait(float.Parse(rest, CultureInfo.InvariantCulture));
-		else if (words[0] == "type" && field != null)
+		else if (words[0] == "type" && (field = Find<InputField>(rest.Split(' ')[0])) != null)
 			field.text = rest.Contains(' ') ? rest.Split(' ', 2)[1] : "";
 		else if (Commands.TryGetValue(words[0], out command) && command.panel.activeInHierarchy)
 			Press(() => command.act(rest));
