@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System;
+using System.Globalization;
 
 public class LevelData
 {
@@ -30,7 +31,7 @@ public class LevelData
 	{
 		string[] s1 = data.Split('-');
 		rowOrCol = int.Parse(s1[0]);
-		padding = float.Parse(s1[1]);
+		padding = float.Parse(s1[1], CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -56,10 +57,10 @@ public class LevelData
 	{
 		string data = string.Empty;
 		data = bi.ballNumber.ToString();
-		// float.ToString and float.Parse both use the current culture, so a file saved under one
-		// decimal separator may not load under another.
-		data += "_" + bi.row.ToString() + "-" + bi.rowPadding.ToString();
-		data += "_" + bi.col.ToString() + "-" + bi.colPadding.ToString();
+		// Padding is written, and read in GetRowColData, with the invariant culture's "." so a level
+		// file loads the same under any device culture.
+		data += "_" + bi.row.ToString() + "-" + bi.rowPadding.ToString(CultureInfo.InvariantCulture);
+		data += "_" + bi.col.ToString() + "-" + bi.colPadding.ToString(CultureInfo.InvariantCulture);
 		return data;
 	}
 

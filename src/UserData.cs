@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -95,7 +96,8 @@ public class UserData {
     }
 
     private string DateTimeToSaveString(DateTime dt) {
-        // Uses local time, the same as DateTime.Now in the refill maths.
-        return dt.ToString("yyyyMMdd HHmmss");
+        // Uses local time, the same as DateTime.Now in the refill maths, and the invariant culture's
+        // Gregorian calendar, which DateTimeFromSavedString reads back.
+        return dt.ToString("yyyyMMdd HHmmss", CultureInfo.InvariantCulture);
     }
 }

@@ -62,6 +62,10 @@ public class LevelDesignTests : GameTest
 		Program.Do("click 0");
 		Program.Do("click ball_12_13");
 		Program.Do("type level 90");
+		File.Delete("Assets/Resources/Level/90.txt");
+		Program.Do("save");
+		Assert.False(File.Exists("Assets/Resources/Level/90.txt"));
+		Assert.Contains("Phải nhập số lượt", log.ToString());
 		Program.Do("type turns 4");
 		Program.Do("save");
 		Assert.Equal("4|0_12-0_13-0|1_3-0_13-0\n", File.ReadAllText("Assets/Resources/Level/90.txt"));
@@ -71,12 +75,22 @@ public class LevelDesignTests : GameTest
 	public void LoadFillsTheTurnsAndGridAndHidesThoseBalls()
 	{
 		Program.Start("LevelDesign");
+		foreach (string command in new[] { "click 5", "click ball_0_0", "type level 92", "type turns 2", "save" })
+		{
+			Program.Do(command);
+		}
 		Program.Do("type level 1");
 		string screen = Program.Do("load");
 		Assert.Contains("turns 3", screen);
 		Assert.StartsWith(string.Concat(Enumerable.Repeat("  .", 13)) + "  1", Row(screen, 3));
 		Assert.Contains("palette: 2 3", screen);
 		Assert.Contains("placed: 1(640,504) 0(640,180)", screen);
+
+		// The padded cells of level 1 are empty in level 92: a ball placed there sits on the grid.
+		Program.Do("type level 92");
+		Program.Do("load");
+		Program.Do("click 2");
+		Assert.Contains(" 2(622,504)", Program.Do("click ball_3_13"));
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -7,17 +8,28 @@ public class LevelDataTests : GameTest
 	[Fact]
 	public void ALevelIsTurnsThenBallsAndABadBallIsLoggedNotThrown()
 	{
-		LevelData ld = new LevelData();
-		ld.ParseLevelData("5|3_2-0.5_4-1|x_1|7_0-0_27-0");
-		Assert.Equal(5, ld.totalTurn);
-		Assert.Equal(3, ld.lstBall.Count);
-		Assert.Equal((3, 2, 0.5f, 4, 1f), (ld.lstBall[0].ballNumber, ld.lstBall[0].row, ld.lstBall[0].rowPadding, ld.lstBall[0].col, ld.lstBall[0].colPadding));
-		Assert.Contains("ParseFromLevelData error", log.ToString());
-		Assert.Equal((7, 27), (ld.lstBall[2].ballNumber, ld.lstBall[2].col));
+		// On a device whose decimal separator is a comma, too.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			LevelData ld = new LevelData();
+			ld.ParseLevelData("5|3_2-0.5_4-1|x_1|7_0-0_27-0");
+			Assert.Equal(5, ld.totalTurn);
+			Assert.Equal(3, ld.lstBall.Count);
+			Assert.Equal((3, 2, 0.5f, 4, 1f), (ld.lstBall[0].ballNumber, ld.lstBall[0].row, ld.lstBall[0].rowPadding, ld.lstBall[0].col, ld.lstBall[0].colPadding));
+			Assert.Contains("ParseFromLevelData error", log.ToString());
+			Assert.Equal((7, 27), (ld.lstBall[2].ballNumber, ld.lstBall[2].col));
 
-		BallInfo back = new BallInfo();
-		LevelData.ParseBall(ref back, LevelData.BallToData(ld.lstBall[0]));
-		Assert.Equivalent(ld.lstBall[0], back);
+			Assert.Equal("3_2-0.5_4-1", LevelData.BallToData(ld.lstBall[0]));
+			BallInfo back = new BallInfo();
+			LevelData.ParseBall(ref back, LevelData.BallToData(ld.lstBall[0]));
+			Assert.Equivalent(ld.lstBall[0], back);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
@@ -42,10 +54,22 @@ public class UserDataTests : GameTest
 		Assert.Equal((1, 20), (user.currentLevel, user.currentHeart));
 		user.currentLevel = 25;
 		user.currentHeart = 7;
-		user.SaveData();
-		UserData back = new UserData();
-		back.LoadData();
-		Assert.Equal((21, 7), (back.currentLevel, back.currentHeart));
+		user.startTimeCountDownIncreaseHear = new DateTime(2026, 12, 13, 10, 5, 0);
+		// On a device whose calendar counts other years, too.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+		try
+		{
+			user.SaveData();
+			UserData back = new UserData();
+			back.LoadData();
+			Assert.Equal((21, 7), (back.currentLevel, back.currentHeart));
+			Assert.Equal(user.startTimeCountDownIncreaseHear, back.startTimeCountDownIncreaseHear);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

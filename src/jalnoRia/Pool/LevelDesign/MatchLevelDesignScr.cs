@@ -207,8 +207,8 @@ namespace jalnoRia.Pool.LevelDesign
 			{
 				BallOnPoolLevelDesignScr ball = lstBallHasNumber[i];
 
-				// Turns go first. An empty turn field means the first ball gets no leading "|",
-				// and the file then fails to parse as a level.
+				// Turns go first; OnSaveLevelClick refuses an empty turn field, so every ball gets
+				// a leading "|".
 				if (result != string.Empty)
 					result += "|";
 
@@ -226,11 +226,18 @@ namespace jalnoRia.Pool.LevelDesign
 				return;
 			}
 
+			// Without the turn count the file would not load as a level.
+			if (txtTotalTurn.text == string.Empty)
+			{
+				Debug.LogError("Phải nhập số lượt");
+				return;
+			}
+
 			string level =	inputLevel.text;
 			string levelData = GetLevelData();
 
-			// This only triggers when both the turn count and the grid are empty.
-			if (levelData == string.Empty)
+			// Nothing follows the turn count when no ball is placed on the grid.
+			if (levelData == txtTotalTurn.text)
 			{
 				Debug.LogError("Phải chọn bi cho level");
 				return;
@@ -247,6 +254,10 @@ namespace jalnoRia.Pool.LevelDesign
 			for (int i = 0; i < lstBall.Count; i++)
 			{
 				lstBall[i].bi.ballNumber = -1;
+				// A loaded level's padding is cleared and the cell goes back to its grid spot.
+				lstBall[i].bi.rowPadding = 0;
+				lstBall[i].bi.colPadding = 0;
+				lstBall[i].transform.localPosition = LevelData.GetBallPos(ballRoot.transform.localPosition, ballRoot.ballSphereCollider, lstBall[i].bi);
 				lstBall[i].HideBall();
 			}
 
