@@ -167,10 +167,6 @@ public class MatchManager : MonoBehaviour {
             BallInfo ballInfo = ld.lstBall[i];
             BallScr bs = GetBallFromResource(ballInfo);
             bs.gameObject.SetActive(true);
-            float x = ballRootPos.x + (ballRootSphereCollider.radius * 2) * ballInfo.col;
-            float z = ballRootPos.z - (ballRootSphereCollider.radius * 2) * ballInfo.row;
-            // The position comes from LevelData.GetBallPos; the x and z computed just above are
-            // not used.
             bs.transform.localPosition = LevelData.GetBallPos(ballRootPos, ballRootSphereCollider, ballInfo);
             lstBall.Add(bs);
         }
@@ -218,7 +214,7 @@ public class MatchManager : MonoBehaviour {
                 // Only balls still on the table are checked; pocketed balls are skipped.
                 if (ball.ballStatus == BallStatus.InTable) {
                     if (ball.IsBallMoving()) {
-                        isAllBallStop = isAllBallStop && false;
+                        isAllBallStop = false;
                     }
                     else {
                         // Slow balls are stopped outright so the turn can end without waiting for
@@ -383,8 +379,7 @@ public class MatchManager : MonoBehaviour {
     private Vector3 whiteBallTarget;
     public void FireWhiteBall() {
         whiteBall.rRigidbody.isKinematic = false;
-        Vector3 vDir = whiteBallTarget;
-        vDir = (whiteBallTarget - rbWhiteBall.gameObject.transform.position).normalized;
+        Vector3 vDir = (whiteBallTarget - rbWhiteBall.gameObject.transform.position).normalized;
         // The slider value is used directly as the impulse, so maxPower sets the strongest shot.
         rbWhiteBall.AddForce(vDir * powerScr.sliderCue.value, ForceMode.Impulse);
         ChangeGameStatus(GameStatus.Fire);
