@@ -154,7 +154,7 @@ public class MatchManager : MonoBehaviour {
         }
         // Returns null when the level asks for a ball number with no matching child, and the
         // caller then fails on SetActive.
-        Debug.LogError(string.Concat("Ball không có trong danh sách resource- bi info: [row:", bi.row, "][col:", bi.col, "][ballNumber:", bi.ballNumber, "]"));
+        Debug.LogError("Ball không có trong danh sách resource- bi info: [row:" + bi.row + "][col:" + bi.col + "][ballNumber:" + bi.ballNumber + "]");
         return null;
     }
 
