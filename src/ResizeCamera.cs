@@ -14,10 +14,6 @@ public class ResizeCamera : MonoBehaviour {
 	public float DesignAspectHeight;
 	public float DesignAspectWidth;
 
-	public ResizeCamera()
-	{
-	}
-
 	public void Awake()
 	{
 		DesignOrthographicSize = Camera.main.orthographicSize;
