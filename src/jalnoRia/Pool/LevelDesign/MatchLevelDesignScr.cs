@@ -61,7 +61,7 @@ namespace jalnoRia.Pool.LevelDesign
 			Vector3 ballOrginalPos = new Vector3(0,0,0);
 
 			float currentBallX = 0;
-			float speedSpace = 8;
+			float spaceBetweenBalls = 8;
 
 			// Children named "0" through "15" must exist under rtPoolSelection. Ball 0's border
 			// and text are cloned onto the others, which are laid out in a row to its right.
@@ -88,7 +88,7 @@ namespace jalnoRia.Pool.LevelDesign
 					bd.transform.SetParent(b.transform, false);
 					txt.transform.SetParent(b.transform, false);
 
-					currentBallX += (ballOrginal.ballSphereCollider.radius * 2) + speedSpace;
+					currentBallX += (ballOrginal.ballSphereCollider.radius * 2) + spaceBetweenBalls;
 					b.transform.localPosition = new Vector3(currentBallX, ballOrginalPos.y, ballOrginalPos.z);
 				}
 				b.ballNumber = i;
